@@ -154,9 +154,7 @@ public class TetroMinoManager : MonoBehaviour
 
         // 3) Instantiate new tetromino
         Obj_Ref_Queue[0] = TetrominoPrefabs[GetRandomPrefabIndex()];
-        // Unlike CreateFirstSet, no offset is added here; the new preview is placed at the raw
-        // point.
-        Obj_Preview_Queue[0] = Instantiate(Obj_Ref_Queue[0], QueuePointData[0].Position, Quaternion.identity) as GameObject;
+        Obj_Preview_Queue[0] = Instantiate(Obj_Ref_Queue[0], QueuePointData[0].Position + GetOffsetVector(Obj_Ref_Queue[0].name, QueuePointData[0].Scale.x), Quaternion.identity) as GameObject;
         Obj_Preview_Queue[0].transform.localScale = QueuePointData[0].Scale;
         Obj_Preview_Queue[0].transform.parent = QueuePoints[0];    // Parenting
         Obj_Preview_Queue[0].name = Obj_Ref_Queue[0].name;      // Name
@@ -401,9 +399,8 @@ public class TetroMinoManager : MonoBehaviour
             // Default
             default:
                 {
-                    Ret_Range.Max = 0;
-                    // The default case sets Min above Max, leaving the range empty.
-                    Ret_Range.Min = 9;
+                    Ret_Range.Max = 9;
+                    Ret_Range.Min = 0;
                 } break;
         }
 
