@@ -54,27 +54,31 @@ namespace Player
             }
 
             // God and poison pieces: the single mino MUST be child 0
-            GameObject God = new GameObject("Tetromino_God");
-            God.AddComponent<TetroMinoTypes>().Type = TetroMinoTypes.TetroMinoType.God;
-            MakeMino("God", God.transform, Vector3.zero);
+            GameObject God = MakeSpecial("God", TetroMinoTypes.TetroMinoType.God);
             SunTetromino_Controller Sun = God.AddComponent<SunTetromino_Controller>();
             Sun.TrailColor = new Color(1, 1, 0.5f, 1);
-            Sun.MotionBlurTrail = MakeTrail(God.transform);
-            God.AddComponent<TetroLerp_Controller>();
-            Host.MakePrefab(God);
+            Sun.MotionBlurTrail = God.transform.FindChild("MotionBlurTrail");
             Ret_Prefabs[7] = God;
 
-            GameObject Poison = new GameObject("Tetromino_Poison");
-            Poison.AddComponent<TetroMinoTypes>().Type = TetroMinoTypes.TetroMinoType.Poison;
-            MakeMino("Poison", Poison.transform, Vector3.zero);
+            GameObject Poison = MakeSpecial("Poison", TetroMinoTypes.TetroMinoType.Poison);
             PoisonTetromino_Controller Devil = Poison.AddComponent<PoisonTetromino_Controller>();
             Devil.TrailColor = new Color(0.5f, 0, 0.5f, 1);
-            Devil.MotionBlurTrail = MakeTrail(Poison.transform);
-            Poison.AddComponent<TetroLerp_Controller>();
-            Host.MakePrefab(Poison);
+            Devil.MotionBlurTrail = Poison.transform.FindChild("MotionBlurTrail");
             Ret_Prefabs[8] = Poison;
 
             return Ret_Prefabs;
+        }
+
+        // A one-mino special piece with its trail, its controller added by the caller
+        private static GameObject MakeSpecial(string Name, TetroMinoTypes.TetroMinoType Type)
+        {
+            GameObject Ret_Root = new GameObject("Tetromino_" + Name);
+            Ret_Root.AddComponent<TetroMinoTypes>().Type = Type;
+            MakeMino(Name, Ret_Root.transform, Vector3.zero);
+            MakeTrail(Ret_Root.transform);
+            Ret_Root.AddComponent<TetroLerp_Controller>();
+            Host.MakePrefab(Ret_Root);
+            return Ret_Root;
         }
 
         // The debug mono cube: a single mino with its Glow
