@@ -62,7 +62,7 @@ namespace Player
                 }
 
                 char Mark;
-                if (Parent == Manager.DeadCubes || Parent == Manager.CubeBlocks)
+                if (Parent == Manager.DeadCubes)
                 {
                     Mark = Sprite.sprite == Minos.GreySprite ? '#' : 'X';
                 }

@@ -197,7 +197,12 @@ namespace UnityEngine
         // Live scene components of that type, or GameObjects, in active objects only
         public static T[] FindAll<T>() where T : Object
         {
-            List<T> Found = new List<T>();
+            return new List<T>(Live<T>()).ToArray();
+        }
+
+        // The same, one at a time, so that a search can stop at the first
+        internal static IEnumerable<T> Live<T>() where T : Object
+        {
             foreach (GameObject Each in Objects)
             {
                 if (Each.IsAsset || Each.Destroyed || !Each.ActiveInHierarchy)
@@ -206,17 +211,16 @@ namespace UnityEngine
                 }
                 if (Each is T)
                 {
-                    Found.Add(Each as T);
+                    yield return Each as T;
                 }
                 foreach (Component Part in Each.Components)
                 {
                     if (Part is T && Part.IsAlive)
                     {
-                        Found.Add(Part as T);
+                        yield return Part as T;
                     }
                 }
             }
-            return Found.ToArray();
         }
 
         internal static void Register(GameObject NewObject)

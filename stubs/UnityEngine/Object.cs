@@ -69,8 +69,11 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            T[] Found = Host.FindAll<T>();
-            return Found.Length > 0 ? Found[0] : null;
+            foreach (T Found in Host.Live<T>())
+            {
+                return Found;
+            }
+            return null;
         }
     }
 
@@ -166,7 +169,7 @@ namespace UnityEngine
 
         public static GameObject Find(string Name)
         {
-            foreach (GameObject Each in Host.FindAll<GameObject>())
+            foreach (GameObject Each in Host.Live<GameObject>())
             {
                 if (Each.name == Name)
                 {
