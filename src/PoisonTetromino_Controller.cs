@@ -73,12 +73,12 @@ public class PoisonTetromino_Controller : MonoBehaviour
 
     public void EnableBlock()
     {
-        // A blocked row 19 or an invalid spawn spot ends the game; execution still goes on to
-        // enable control for this frame.
+        // A blocked row 19 or an invalid spawn spot ends the game, and the piece is never enabled.
         if (Grid.IsTopRowNotEmpty(19) || !IsValidGridPosition())
         {
             FindObjectOfType<GameManager>().GameOver();
             Destroy(this.gameObject);
+            return;
         }
 
         UserControllable = true;

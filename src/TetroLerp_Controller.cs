@@ -22,9 +22,9 @@ public class TetroLerp_Controller : MonoBehaviour
         Vector3 StartPos = transform.localPosition;
         Vector3 StartScale = transform.localScale;
 
-        // The loop ends only when the position equals the target exactly; Lerp clamps t at 1, so
-        // once elapsed time passes TTime the target is reached.
-        while (transform.localPosition != Vector3.zero + Offset)
+        // The loop ends only when the position and the scale both equal their targets; Lerp clamps
+        // t at 1, so once elapsed time passes TTime the targets are reached.
+        while (transform.localPosition != Vector3.zero + Offset || transform.localScale != Vector3.one)
         {
             transform.localPosition = Vector3.Lerp(StartPos, Vector3.zero + Offset, ElapsedTime / TTime);
             transform.localScale = Vector3.Lerp(StartScale, Vector3.one, ElapsedTime / TTime);
@@ -42,8 +42,8 @@ public class TetroLerp_Controller : MonoBehaviour
         Vector3 StartScale = transform.localScale;
 
         // Ends on the frame after ElapsedTime reaches 0.2, when Lerp's clamped t of 1 lands
-        // exactly on zero.
-        while (transform.localPosition != Vector3.zero)
+        // exactly on zero and on a scale of one.
+        while (transform.localPosition != Vector3.zero || transform.localScale != Vector3.one)
         {
             transform.localPosition = Vector3.Lerp(StartPos, Vector3.zero, ElapsedTime / TTime);
             transform.localScale = Vector3.Lerp(StartScale, Vector3.one, ElapsedTime / TTime);

@@ -35,6 +35,7 @@ public class Tetromino_Controller : MonoBehaviour
         {
             FindObjectOfType<GameManager>().GameOver();
             Destroy(this.gameObject);
+            return;
         }
 
         // Set glow quad and layer-mask data
