@@ -219,23 +219,23 @@ public class Tetromino_Controller : MonoBehaviour
     {
         if(Input.touchCount > 0)
         {
-            // Device touch config
-            Touch Config = Input.GetTouch(0);
+            // Get the first touch
+            Touch ScreenTouch = Input.GetTouch(0);
 
             // Started swiping
-            if (Config.phase == TouchPhase.Began)
+            if (ScreenTouch.phase == TouchPhase.Began)
             {
-                DragStartPos = Config.position;
-                SwipeStartPos = Config.position;
+                DragStartPos = ScreenTouch.position;
+                SwipeStartPos = ScreenTouch.position;
                 SwipeStartTime = Time.time;
             }
             // Swiping
-            else if (Config.phase == TouchPhase.Moved)
+            else if (ScreenTouch.phase == TouchPhase.Moved)
             {
                 // Integer division by 24 px turns the drag into step counts, which round toward
                 // zero.
-                int DragAmountHorrizontal = (int)(Config.position.x - DragStartPos.x) / 24;
-                int DragAmountVertical = (int)(Config.position.y - DragStartPos.y) / 24;
+                int DragAmountHorrizontal = (int)(ScreenTouch.position.x - DragStartPos.x) / 24;
+                int DragAmountVertical = (int)(ScreenTouch.position.y - DragStartPos.y) / 24;
 
                 // The first axis that moves locks out the other one for the rest of the touch.
                 if(!Lock_Horrizontal)
@@ -243,7 +243,7 @@ public class Tetromino_Controller : MonoBehaviour
                     if (DragAmountHorrizontal > DragThresholdValue)
                     {
                         MoveBlock_Right();
-                        DragStartPos = Config.position;
+                        DragStartPos = ScreenTouch.position;
 
                         Lock_Vertical = true;
                         IsDragged = true;
@@ -251,7 +251,7 @@ public class Tetromino_Controller : MonoBehaviour
                     else if(DragAmountHorrizontal < -DragThresholdValue)
                     {
                         MoveBlock_Left();
-                        DragStartPos = Config.position;
+                        DragStartPos = ScreenTouch.position;
 
                         Lock_Vertical = true;
                         IsDragged = true;
@@ -261,14 +261,14 @@ public class Tetromino_Controller : MonoBehaviour
                 if(DragAmountVertical < -DragThresholdValue && !Lock_Vertical)
                 {
                     MoveBlock_Down();
-                    DragStartPos = Config.position;
+                    DragStartPos = ScreenTouch.position;
 
                     Lock_Horrizontal = true;
                     IsDragged = true;
                 }
             }
             // Keeps touching the screen
-            else if (Config.phase == TouchPhase.Stationary)
+            else if (ScreenTouch.phase == TouchPhase.Stationary)
             {
                 // Holding still after a horizontal drag lets the piece fall faster.
                 if(IsDragged && !Lock_Vertical)
@@ -281,7 +281,7 @@ public class Tetromino_Controller : MonoBehaviour
                 }
             }
             // Finished swiping
-            else if (Config.phase == TouchPhase.Ended)
+            else if (ScreenTouch.phase == TouchPhase.Ended)
             {
                 // A touch that never passed the drag threshold counts as a tap and rotates the
                 // piece.
@@ -302,13 +302,13 @@ public class Tetromino_Controller : MonoBehaviour
                 }
 
                 // Determine the direction of swipe
-                Vector2 EndSwipePos = Config.position - SwipeStartPos;
-                float YVelocity = Mathf.Abs(EndSwipePos.y);
+                Vector2 Distance = ScreenTouch.position - SwipeStartPos;
+                float VertDistance = Mathf.Abs(Distance.y);
                 float SwipeDuration = Time.time - SwipeStartTime;
-                EndSwipePos.Normalize();
+                Distance.Normalize();
 
-                // Check if swipe is downward & with valid time & Y-Axis velocity
-                if(YVelocity > 100 && SwipeDuration < 0.2 && EndSwipePos.y < 0 && EndSwipePos.x < 0.5f && EndSwipePos.x > -0.5f)
+                // Check if swipe is downward & with valid time & Y-Axis distance
+                if(VertDistance > 100 && SwipeDuration < 0.2 && Distance.y < 0 && Distance.x < 0.5f && Distance.x > -0.5f)
                 {
                     // Set the trail
                     SetTetrominoTrail();
