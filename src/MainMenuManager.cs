@@ -4,8 +4,6 @@ public class MainMenuManager : MonoBehaviour {
 
     public GoogleAPIManager GAPIManager;
 
-	public MainMenuManager(){}
-
     public void OnButtonClick_Play() {
         // The interstitial ad is disposed only when a GoogleAPIManager exists in the scene.
         if (FindObjectOfType<GoogleAPIManager>() != null) {
