@@ -1,4 +1,4 @@
-// Jobs 1-4 and 12-15: the menu, the start, pause, game over, frame rate and background
+// The menu, the start, pause, game over, frame rate and background
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 5-11: moving, dropping, landing, clearing, the laser and the special pieces
+// Moving, dropping, landing, clearing, the laser and the special pieces
 using System.Linq;
 using UnityEngine;
 using Xunit;
