@@ -113,12 +113,12 @@ public class PoisonTetromino_Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// True if any slot from row 0 up to and including GodsRow in this column is empty, so the
-    /// piece may stand over a gap; for GodsRow 3 rows 0 to 3 are checked.
+    /// True if any slot from row 0 up to and including PoisonRow in this column is empty, so the
+    /// piece may stand over a gap; for PoisonRow 3 rows 0 to 3 are checked.
     /// </summary>
-    bool EmptySlotsAvailable(int Coloumn, int GodsRow)
+    bool EmptySlotsAvailable(int Coloumn, int PoisonRow)
     {
-        for (int y = 0; y < GodsRow + 1; y++)
+        for (int y = 0; y < PoisonRow + 1; y++)
         {
             if (Grid.GridSlots[Coloumn, y] == null)
             {
